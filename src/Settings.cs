@@ -59,6 +59,11 @@ namespace NoMansSaveEditor
             set { _ini.Set<bool>("App", "AutoBackup", value); }
         }
 
+        public static string SteamApiUrl
+        {
+            get { return _ini.Get<string>("Steam", "ApiUrl", "https://api.steampowered.com"); }
+        }
+
         static bool TryGetInstallPath(int appid, out string path, out bool isSteam)
         {
             var result = GameFinder.GetGamePath(appid);

@@ -11,7 +11,7 @@ namespace NoMansSaveEditor.Steam
         protected SteamClient(string apiKey)
         {
             _apiKey = apiKey;
-            _client = new RestClient("https://api.steampowered.com");
+            _client = new RestClient(Settings.SteamApiUrl);
         }
 
         /// <summary>
