@@ -37,7 +37,7 @@ namespace NoMansSaveEditor
 
         public static string GamePath
         {
-            get { return _ini.Get<string>("Game", "InstallPath", null).Trim('"'); }
+            get { return _ini.Get<string>("Game", "InstallPath", null)?.Trim('"'); }
             set { _ini.Set<string>("Game", "InstallPath", '"' + value + '"'); }
         }
 
