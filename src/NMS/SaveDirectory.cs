@@ -59,5 +59,7 @@ namespace NoMansSaveEditor.NMS
         public string ProfileName { get; }
         public IReadOnlyList<SaveInfo> Slots { get; }
         public SaveInfo Newest { get; }
+
+        public override string ToString() => ProfileName;
     }
 }

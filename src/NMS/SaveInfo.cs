@@ -25,5 +25,7 @@ namespace NoMansSaveEditor.NMS
         public string Storage { get; }
         public string Metadata { get; set; }
         public DateTime LastWrite { get; }
+
+        public override string ToString() => System.IO.File.Exists(Storage) ? $"Slot {Slot + 1} - {LastWrite.ToLocalTime():g}" : $"Slot {Slot + 1} (empty)";
     }
 }
