@@ -220,7 +220,7 @@ namespace NoMansSaveEditor.Libraries.LogicUI
             // other modes leave after one pass.
             while (true)
             {
-                if (overflowMode == DrawStringOverflowModes.none)
+                if (overflowMode == DrawStringOverflowModes.None)
                 {
                     break;
                 }

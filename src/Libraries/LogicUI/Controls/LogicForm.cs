@@ -697,7 +697,10 @@ namespace NoMansSaveEditor.Libraries.LogicUI.Controls
             //
             // Draw TItle area and icon
             //
-            g.DrawText(string.Format("  {0}", Text), titleBarFont, titleBarTextBounds, _titleBarForeColor, ContentAlignment.MiddleLeft);
+            using (var titleBrush = new SolidBrush(_titleBarForeColor))
+            {
+                g.DrawText(DrawStringMode.Normal, ContentAlignment.MiddleLeft, titleBarFont, titleBrush, titleBarTextBounds, string.Format("  {0}", Text));
+            }
             if (ShowIcon)
             {
                 g.DrawIcon(Icon, _iconBounds);
