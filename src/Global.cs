@@ -28,7 +28,7 @@ namespace NoMansSaveEditor
 
             string suffix = "-beta.1";
 
-            Version = SemVersion.Parse(string.Format("{0}.{1}.{2}{3}", assemblyVersion.Major, assemblyVersion.Minor, assemblyVersion.Build, suffix), false);
+            Version = SemVersion.Parse(string.Format("{0}.{1}.{2}{3}", assemblyVersion.Major, assemblyVersion.Minor, assemblyVersion.Build, suffix), SemVersionStyles.Any);
         }
 
         public static FormMain MainForm { get; private set; }
