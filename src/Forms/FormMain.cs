@@ -59,7 +59,7 @@ namespace NoMansSaveEditor.Forms
         {
             base.OnLoad(e);
             Text = $"No Man's Sky Save Editor {Global.Version}";
-            _tabs.TabPages.AddRange(new TabPage[] { Global.TabStats, Global.TabPlayerInv, Global.TabShipInv });
+            _tabs.TabPages.AddRange(SaveTabs.Cast<TabPage>().ToArray());
             LoadProfiles();
         }
 
