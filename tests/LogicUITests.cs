@@ -1,5 +1,7 @@
+using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Reflection;
 using System.Windows.Forms;
 using NoMansSaveEditor.Libraries.LogicUI;
 using NoMansSaveEditor.Libraries.LogicUI.Controls;
@@ -23,6 +25,17 @@ namespace NoMansSaveEditor.Tests
             public void ClickMaximize() => PressAndRelease(Width - 50, 14, Width - 50, 14);
 
             public void ClickClose(int releaseX, int releaseY) => PressAndRelease(Width - 20, 14, releaseX, releaseY);
+
+            /// <summary>
+            /// The pointer moves to the client point and the window gets a left double click.
+            /// </summary>
+            public void DoubleClickAt(int x, int y)
+            {
+                Cursor.Position = PointToScreen(new Point(x, y));
+                OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+                var message = Message.Create(Handle, 0x203, (IntPtr)1, (IntPtr)((y << 16) | x));
+                WndProc(ref message);
+            }
         }
 
         private static PressedForm ShowForm()
@@ -44,6 +57,36 @@ namespace NoMansSaveEditor.Tests
                 form.ClickMaximize();
                 Assert.Equal(new Rectangle(40, 30, 600, 400), form.Bounds);
             }
+        }
+
+        [Fact]
+        public void DoubleClickTogglesMaximizeOnlyOnTheTitleBar()
+        {
+            using (var form = ShowForm())
+            {
+                var normal = form.Bounds;
+                // The body, the left and top resize edges and the maximize button
+                foreach (var point in new[] { new Point(300, 200), new Point(2, 100), new Point(300, 2), new Point(form.Width - 50, 14) })
+                {
+                    form.DoubleClickAt(point.X, point.Y);
+                    Assert.Equal(normal, form.Bounds);
+                }
+
+                form.DoubleClickAt(300, 14);
+                Assert.Equal(Screen.PrimaryScreen.Bounds, form.Bounds);
+            }
+        }
+
+        [Fact]
+        public void AClosedFormNoLongerGetsTheForwardedMouseMoves()
+        {
+            var field = typeof(MouseMessageFilter).GetField("MouseMove", BindingFlags.NonPublic | BindingFlags.Static);
+            int Handlers() => ((Delegate)field.GetValue(null))?.GetInvocationList().Length ?? 0;
+            var before = Handlers();
+
+            ShowForm().Close();
+
+            Assert.Equal(before, Handlers());
         }
 
         [Fact]

@@ -264,6 +264,8 @@ namespace NoMansSaveEditor.Libraries.LogicUI.Controls
         /// </summary>
         private bool _headerMouseDown = false;
 
+        private readonly MouseMessageFilter _mouseMessageFilter = new MouseMessageFilter();
+
         public LogicForm()
         {
             FormBorderStyle = FormBorderStyle.None;
@@ -281,8 +283,19 @@ namespace NoMansSaveEditor.Libraries.LogicUI.Controls
 
             // Moves over child controls never reach this form's OnMouseMove. The application-wide
             // filter forwards them so that hover and cursor state stay current.
-            Application.AddMessageFilter(new MouseMessageFilter());
+            Application.AddMessageFilter(_mouseMessageFilter);
             MouseMessageFilter.MouseMove += OnGlobalMouseMove;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            // Releases the filter and handler added above, so a closed form is not kept or called.
+            if (disposing)
+            {
+                Application.RemoveMessageFilter(_mouseMessageFilter);
+                MouseMessageFilter.MouseMove -= OnGlobalMouseMove;
+            }
+            base.Dispose(disposing);
         }
 
         //
@@ -298,11 +311,16 @@ namespace NoMansSaveEditor.Libraries.LogicUI.Controls
 
             if (DesignMode || IsDisposed) return;
 
-            // Left button double click
+            // Left button double click on the title bar, away from its buttons and resize edges
             if (m.Msg == 0x203)
             {
+                var p = PointToClient(Cursor.Position);
                 // MaximizeWindow ignores the toggle when the maximize box is hidden.
-                MaximizeWindow(!_maximized);
+                if (_titleBarBounds.Contains(p) && _resizeDir == ResizeDirection.None &&
+                    !_minButtonBounds.Contains(p) && !_maxButtonBounds.Contains(p) && !_xButtonBounds.Contains(p))
+                {
+                    MaximizeWindow(!_maximized);
+                }
             }
             // Restore from maximized when the title bar is dragged
             else if (m.Msg == 0x200 && _maximized && _titleBarBounds.Contains(PointToClient(Cursor.Position)) &&
