@@ -187,6 +187,7 @@ namespace NoMansSaveEditor.Libraries.LogicUI
                     new PointF(rect.X, rect.Y+source.Height)
                 };
                 g.DrawImage(source, downPoints, new Rectangle(0, 0, source.Width, source.Height), GraphicsUnit.Pixel, _imageAttributes);
+                _imageAttributes.Dispose();
             }
         }
 
@@ -216,6 +217,8 @@ namespace NoMansSaveEditor.Libraries.LogicUI
             // This hint stays set on the caller's Graphics after the call.
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
             bool textChanged = false;
+            // Fonts made by the resize modes below are disposed here; the caller's font is not.
+            Font callerFont = font;
             // Modes that trim text or shrink the font repeat this loop until the text fits. The
             // other modes leave after one pass.
             while (true)
@@ -269,7 +272,9 @@ namespace NoMansSaveEditor.Libraries.LogicUI
                     }
                     else
                     {
-                        font = new Font(font.FontFamily, font.Size - 1, GraphicsUnit.Pixel);
+                        Font smaller = new Font(font.FontFamily, font.Size - 1, GraphicsUnit.Pixel);
+                        if (font != callerFont) font.Dispose();
+                        font = smaller;
                     }
                 }
                 else if (overflowMode == DrawStringOverflowModes.SingleLineCut || overflowMode == DrawStringOverflowModes.SingleLineEllipsis)
@@ -312,7 +317,9 @@ namespace NoMansSaveEditor.Libraries.LogicUI
                     }
                     else
                     {
-                        font = new Font(font.FontFamily, font.Size - 1, GraphicsUnit.Pixel);
+                        Font smaller = new Font(font.FontFamily, font.Size - 1, GraphicsUnit.Pixel);
+                        if (font != callerFont) font.Dispose();
+                        font = smaller;
                     }
                 }
             }
@@ -340,10 +347,13 @@ namespace NoMansSaveEditor.Libraries.LogicUI
                         // an outline.
                         RectangleF innerRect = new RectangleF(strRect.Location, strRect.Size);
                         innerRect.X -= 1;
-                        g.FillRectangle(new SolidBrush(Color.FromArgb(150, Color.Black)), innerRect.Scale(1));
+                        using (var shade = new SolidBrush(Color.FromArgb(150, Color.Black)))
+                        {
+                            g.FillRectangle(shade, innerRect.Scale(1));
 
-                        g.DrawString(text, font, new SolidBrush(Color.FromArgb(150, Color.Black)), new RectangleF(strRect.X - 1, strRect.Y - 1, strRect.Width, strRect.Height));
-                        g.DrawString(text, font, new SolidBrush(Color.FromArgb(150, Color.Black)), new RectangleF(strRect.X + 1, strRect.Y + 1, strRect.Width, strRect.Height));
+                            g.DrawString(text, font, shade, new RectangleF(strRect.X - 1, strRect.Y - 1, strRect.Width, strRect.Height));
+                            g.DrawString(text, font, shade, new RectangleF(strRect.X + 1, strRect.Y + 1, strRect.Width, strRect.Height));
+                        }
                         break;
                     case DrawStringMode.Normal:
                     default:
@@ -352,6 +362,7 @@ namespace NoMansSaveEditor.Libraries.LogicUI
                 // The main text is drawn last so it sits on top of any effect.
                 g.DrawString(text, font, brush, strRect);
             }
+            if (font != callerFont) font.Dispose();
 
             // The rectangle is returned even when actuallyDraw is false, so callers can use this
             // for layout alone.
@@ -450,9 +461,13 @@ namespace NoMansSaveEditor.Libraries.LogicUI
             int steps = maxAlpha / size;
             for (int i = size - 1; i >= 0; i--)
             {
-                g.DrawPath(new Pen(Color.FromArgb(maxAlpha - (steps * (i)), Color.DimGray)), tmpPath);
+                using (var ringPen = new Pen(Color.FromArgb(maxAlpha - (steps * (i)), Color.DimGray)))
+                {
+                    g.DrawPath(ringPen, tmpPath);
+                }
                 tmpPath.Scale(-1);
             }
+            tmpPath.Dispose();
         }
 
         public static void DrawPathShadow(this Graphics g, RectangleF rect, int size)
@@ -464,6 +479,7 @@ namespace NoMansSaveEditor.Libraries.LogicUI
             GraphicsPath rectPath = new GraphicsPath();
             rectPath.AddRectangle(rect);
             g.DrawPathShadow(rectPath, size);
+            rectPath.Dispose();
         }
 
 
@@ -472,6 +488,7 @@ namespace NoMansSaveEditor.Libraries.LogicUI
             GraphicsPath gPath = new GraphicsPath();
             gPath.AddRectangle(path);
             g.DrawGradientPath(gPath, type);
+            gPath.Dispose();
         }
         /// <summary>
         /// Fills the path with a preset vertical gradient that is transparent at its start. The
@@ -505,6 +522,7 @@ namespace NoMansSaveEditor.Libraries.LogicUI
 
             }
             g.FillPath(brush, path);
+            brush.Dispose();
         }
 
         public static void DrawGradientPath(this Graphics g, RectangleF path, Color TopColor, Color BottomColor)
@@ -512,6 +530,7 @@ namespace NoMansSaveEditor.Libraries.LogicUI
             GraphicsPath gPath = new GraphicsPath();
             gPath.AddRectangle(path);
             g.DrawGradientPath(gPath, TopColor, BottomColor);
+            gPath.Dispose();
         }
         public static void DrawGradientPath(this Graphics g, GraphicsPath path, Color TopColor, Color BottomColor)
         {
@@ -519,6 +538,7 @@ namespace NoMansSaveEditor.Libraries.LogicUI
             // Runs from TopColor at the top of the bounds to BottomColor at the bottom.
             LinearGradientBrush brush = new LinearGradientBrush(new PointF(bounds.X, bounds.Y), new PointF(bounds.X, bounds.Bottom), TopColor, BottomColor);
             g.FillPath(brush, path);
+            brush.Dispose();
         }
 
         public static void DrawGradientPath(this Graphics g, GraphicsPath path, Color topcolor, Color bottomcolor, int percentSplitFromTop)
@@ -536,8 +556,12 @@ namespace NoMansSaveEditor.Libraries.LogicUI
             float percentSplitFromTopFloat = (float)percentSplitFromTop / 100;
             RectangleF bounds = path.GetBounds();
             Brush brush = new LinearGradientBrush(new PointF(bounds.X, bounds.Y + (percentSplitFromTopFloat * bounds.Height)), new PointF(bounds.X, bounds.Bottom), topcolor, bottomcolor);
-            g.FillPath(new SolidBrush(topcolor), path);
+            using (var topBrush = new SolidBrush(topcolor))
+            {
+                g.FillPath(topBrush, path);
+            }
             g.FillPath(brush, path);
+            brush.Dispose();
         }
 
     }
