@@ -19,7 +19,7 @@ namespace NoMansSaveEditor
 
             _ini = new IniFile(file);
 
-            if (string.IsNullOrEmpty(GamePath) || Directory.GetFiles(Path.Combine(GamePath, "Binaries"), "NMS.exe").FirstOrDefault() == null)
+            if (string.IsNullOrEmpty(GamePath) || !File.Exists(Path.Combine(GamePath, "Binaries", "NMS.exe")))
             {
                 string path;
                 bool isSteam;
@@ -93,9 +93,9 @@ namespace NoMansSaveEditor
                 return false;
             }
 
-            if (Directory.GetFiles(dialog.SelectedPath, "NMS.exe", SearchOption.AllDirectories).FirstOrDefault() == null)
+            if (!File.Exists(Path.Combine(dialog.SelectedPath, "Binaries", "NMS.exe")))
             {
-                MessageBox.Show("The folder specified does not contain 'NMS.exe'.\r\nPlease restart to try again.");
+                MessageBox.Show("The folder specified does not contain 'Binaries\\NMS.exe'.\r\nPlease restart to try again.");
                 return false;
             }
 

@@ -44,6 +44,11 @@ namespace NoMansSaveEditor.Tests
             var written = new IniFile(TestEnvironment.SettingsFile);
             Assert.Equal($"\"{game}\"", written.Get<string>("Game", "InstallPath", null));
             Assert.True(written.Get("Game", "IsSteam", false));
+
+            // A kept path without Binaries, as after the game was moved, is found again.
+            written.Set("Game", "InstallPath", $"\"{TestEnvironment.Home}\"");
+            Settings.Reload(TestEnvironment.SettingsFile);
+            Assert.Equal($"\"{game}\"", new IniFile(TestEnvironment.SettingsFile).Get<string>("Game", "InstallPath", null));
         }
 
         [Fact]
