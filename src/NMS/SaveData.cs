@@ -35,7 +35,7 @@ namespace NoMansSaveEditor.NMS
 
         /// <summary>
         /// The JSON goes to a uniquely named temp file first, because Storage.Write takes a file
-        /// path.
+        /// path; the file is deleted once written.
         /// </summary>
         public void Save()
         {
@@ -44,6 +44,7 @@ namespace NoMansSaveEditor.NMS
             File.WriteAllText(tmp, json);
 
             Storage.Write(tmp, Info.Metadata, Info.Storage, Info.Slot, Info.Directory.ProfileKey);
+            File.Delete(tmp);
         }
     }
 }
