@@ -26,6 +26,6 @@ namespace NoMansSaveEditor.NMS
         public string Metadata { get; set; }
         public DateTime LastWrite { get; }
 
-        public override string ToString() => System.IO.File.Exists(Storage) ? $"Slot {Slot + 1} - {LastWrite.ToLocalTime():g}" : $"Slot {Slot + 1} (empty)";
+        public override string ToString() => LastWrite == DateTime.FromFileTimeUtc(0) ? $"Slot {Slot + 1} (empty)" : $"Slot {Slot + 1} - {LastWrite.ToLocalTime():g}";
     }
 }
