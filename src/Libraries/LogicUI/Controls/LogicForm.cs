@@ -80,7 +80,7 @@ namespace NoMansSaveEditor.Libraries.LogicUI.Controls
         /// <summary>
         /// Also the smallest width the form accepts; see MinimumSize.
         /// </summary>
-        const int maxFormWidth = 116;
+        const int minFormWidth = 116;
 
         // Native values
         const uint tpmLeftalign = 0;
@@ -150,11 +150,11 @@ namespace NoMansSaveEditor.Libraries.LogicUI.Controls
             {
                 // The public minimum leaves out a fixed reserve held in base.MinimumSize. Setting
                 // 200×100 stores 316×129 and reads back as 200×100.
-                return new Size(base.MinimumSize.Width - maxFormWidth, base.MinimumSize.Height - 29);
+                return new Size(base.MinimumSize.Width - minFormWidth, base.MinimumSize.Height - titleBarHeight);
             }
             set
             {
-                base.MinimumSize = new Size(value.Width + maxFormWidth, value.Height + 29);
+                base.MinimumSize = new Size(value.Width + minFormWidth, value.Height + titleBarHeight);
             }
         }
 
@@ -279,7 +279,7 @@ namespace NoMansSaveEditor.Libraries.LogicUI.Controls
             // Keeps docked children inside the 1 px border and below the 29 px title bar.
             Padding = new Padding(1, 30, 1, 1);
             // The base minimum equals the reserve, so the public MinimumSize starts at 0×0.
-            base.MinimumSize = new Size(maxFormWidth, titleBarHeight);
+            base.MinimumSize = new Size(minFormWidth, titleBarHeight);
 
             // Moves over child controls never reach this form's OnMouseMove. The application-wide
             // filter forwards them so that hover and cursor state stay current.
@@ -599,7 +599,7 @@ namespace NoMansSaveEditor.Libraries.LogicUI.Controls
         {
             base.OnResize(e);
             // Setup component locations
-            _iconBounds = new Rectangle(7, 7, htbottom, htbottom);
+            _iconBounds = new Rectangle(7, 7, 15, 15);
             // Buttons run right to left from a 7 px right margin, each 29 px wide. At Width 800,
             // close starts at 764, maximize at 735 and minimize at 706.
             _minButtonBounds = new Rectangle(Width - 7 - titleBarButtonWidth * 3, 0, titleBarButtonWidth, titleBarHeight);
@@ -880,38 +880,38 @@ namespace NoMansSaveEditor.Libraries.LogicUI.Controls
             if (DesignMode) return;
             // Sends hit-test codes, not sizing codes; WndProc's 0xA1 branch maps them to the size
             // command. None leaves -1 and sends nothing, though capture is still released.
-            var wmsz = -1;
+            var hitTest = -1;
             switch (direction)
             {
                 case ResizeDirection.Top:
-                    wmsz = httop;
+                    hitTest = httop;
                     break;
                 case ResizeDirection.TopLeft:
-                    wmsz = httopleft;
+                    hitTest = httopleft;
                     break;
                 case ResizeDirection.TopRight:
-                    wmsz = httopright;
+                    hitTest = httopright;
                     break;
                 case ResizeDirection.BottomLeft:
-                    wmsz = htbottomleft;
+                    hitTest = htbottomleft;
                     break;
                 case ResizeDirection.Left:
-                    wmsz = htleft;
+                    hitTest = htleft;
                     break;
                 case ResizeDirection.Right:
-                    wmsz = htright;
+                    hitTest = htright;
                     break;
                 case ResizeDirection.BottomRight:
-                    wmsz = htbottomright;
+                    hitTest = htbottomright;
                     break;
                 case ResizeDirection.Bottom:
-                    wmsz = htbottom;
+                    hitTest = htbottom;
                     break;
             }
             NativeMethods.ReleaseCapture();
-            if (wmsz != -1)
+            if (hitTest != -1)
             {
-                NativeMethods.SendMessage(Handle, 0xa1, wmsz, 0);
+                NativeMethods.SendMessage(Handle, 0xa1, hitTest, 0);
             }
         }
     }
