@@ -172,22 +172,22 @@ namespace NoMansSaveEditor.Libraries.LogicUI
             
             else // Transparent conversion is performed...
             {
-                ImageAttributes _imageAttributes = new ImageAttributes();
-                ColorMatrix _colorMatrix = new ColorMatrix();
+                ImageAttributes imageAttributes = new ImageAttributes();
+                ColorMatrix colorMatrix = new ColorMatrix();
                 // Matrix33 scales the alpha channel. At 40 percent a fully opaque pixel ends up
                 // with alpha 102 of 255.
-                _colorMatrix.Matrix33 = opacityPercent / 100.0f;
-                _imageAttributes.SetColorMatrix(_colorMatrix);
+                colorMatrix.Matrix33 = opacityPercent / 100.0f;
+                imageAttributes.SetColorMatrix(colorMatrix);
                 // The points are the upper-left, upper-right and lower-left corners of the
                 // destination. They use the bitmap's own size, so below 100 percent the image is
                 // drawn at native size at rect's position.
-                var downPoints = new PointF[]{
+                var destinationPoints = new PointF[]{
                     new PointF(rect.X, rect.Y),
                     new PointF(rect.X+source.Width, rect.Y),
                     new PointF(rect.X, rect.Y+source.Height)
                 };
-                g.DrawImage(source, downPoints, new Rectangle(0, 0, source.Width, source.Height), GraphicsUnit.Pixel, _imageAttributes);
-                _imageAttributes.Dispose();
+                g.DrawImage(source, destinationPoints, new Rectangle(0, 0, source.Width, source.Height), GraphicsUnit.Pixel, imageAttributes);
+                imageAttributes.Dispose();
             }
         }
 
@@ -483,10 +483,10 @@ namespace NoMansSaveEditor.Libraries.LogicUI
         }
 
 
-        public static void DrawGradientPath(this Graphics g, RectangleF path, DrawGradientTypes type)
+        public static void DrawGradientPath(this Graphics g, RectangleF rect, DrawGradientTypes type)
         {
             GraphicsPath gPath = new GraphicsPath();
-            gPath.AddRectangle(path);
+            gPath.AddRectangle(rect);
             g.DrawGradientPath(gPath, type);
             gPath.Dispose();
         }
@@ -525,10 +525,10 @@ namespace NoMansSaveEditor.Libraries.LogicUI
             brush.Dispose();
         }
 
-        public static void DrawGradientPath(this Graphics g, RectangleF path, Color TopColor, Color BottomColor)
+        public static void DrawGradientPath(this Graphics g, RectangleF rect, Color TopColor, Color BottomColor)
         {
             GraphicsPath gPath = new GraphicsPath();
-            gPath.AddRectangle(path);
+            gPath.AddRectangle(rect);
             g.DrawGradientPath(gPath, TopColor, BottomColor);
             gPath.Dispose();
         }
