@@ -58,9 +58,9 @@ namespace NoMansSaveEditor
                 {
                     byte[] fileBytes = File.ReadAllBytes(filePath);
 
-                    string tmpFile = BitConverter.ToString(sha1.ComputeHash(fileBytes)).Replace("-", string.Empty);
+                    string tmpFileHash = BitConverter.ToString(sha1.ComputeHash(fileBytes)).Replace("-", string.Empty);
 
-                    if (fileHash == tmpFile)
+                    if (fileHash == tmpFileHash)
                     {
                         fileOk = true;
                     }
@@ -80,20 +80,20 @@ namespace NoMansSaveEditor
         {
             var sb = new System.Text.StringBuilder();
 
-            bool res = false;
+            bool keepDot = false;
             bool slash = false;
 
             for (int i = embeddedResource.Length - 1; i >= 0; i--)
             {
                 if (embeddedResource[i] == '_')
                 {
-                    res = true;
+                    keepDot = true;
                 }
                 else
                 {
                     if (embeddedResource[i] == '.')
                     {
-                        if (!res)
+                        if (!keepDot)
                         {
                             if (slash)
                             {
@@ -106,7 +106,7 @@ namespace NoMansSaveEditor
                     }
                     else
                     {
-                        res = false;
+                        keepDot = false;
                     }
 
                     sb.Append(embeddedResource[i]);

@@ -49,12 +49,12 @@ namespace NoMansSaveEditor
         {
             if (!Settings.AutoBackup) return;
 
-            string dir_b = Path.Combine(AppData, "Backup");
-            string zipPath = Path.Combine(dir_b, string.Format("{0}-{1}.zip", Path.GetFileName(dir.Path), DateTime.Now.ToString("yyyyMMddHHmmss")));
+            string backupDir = Path.Combine(AppData, "Backup");
+            string zipPath = Path.Combine(backupDir, string.Format("{0}-{1}.zip", Path.GetFileName(dir.Path), DateTime.Now.ToString("yyyyMMddHHmmss")));
 
-            if (!Directory.Exists(dir_b))
+            if (!Directory.Exists(backupDir))
             {
-                Directory.CreateDirectory(dir_b);
+                Directory.CreateDirectory(backupDir);
             }
 
             System.IO.Compression.ZipFile.CreateFromDirectory(dir.Path, zipPath);

@@ -26,26 +26,26 @@ namespace NoMansSaveEditor.NMS
 
             Path = path;
 
-            var guid = IoPath.GetFileName(path) ?? "";
+            var folderName = IoPath.GetFileName(path) ?? "";
             // A folder named "st_123" yields 123 and a bare "123" yields 123. Any non-numeric name
             // is labelled GOG, and ProfileKey stays null.
-            if (!ulong.TryParse(guid.StartsWith("st_") ? guid.Split('_')[1] : guid, out var id))
+            if (!ulong.TryParse(folderName.StartsWith("st_") ? folderName.Split('_')[1] : folderName, out var id))
             {
                 ProfileName = "GOG";
             }
             else
             {
                 var resp = _client.GetPlayerSummaries(new long[] { (long)id });
-                var lst = resp.Players;
+                var players = resp.Players;
                 // A matching id shows a message and exits the application. The early return leaves
                 // Slots and Newest null.
-                if (lst.Count > 0 && lst[0].SteamId.Equals(Resources.scammer, StringComparison.InvariantCultureIgnoreCase))
+                if (players.Count > 0 && players[0].SteamId.Equals(Resources.scammer, StringComparison.InvariantCultureIgnoreCase))
                 {
-                    MessageBox.Show($"{lst[0].PersonaName}, you have been banned from using this software.");
+                    MessageBox.Show($"{players[0].PersonaName}, you have been banned from using this software.");
                     Application.Exit();
                     return;
                 }
-                ProfileName = lst.Count > 0 ? lst[0].PersonaName : "Unknown";
+                ProfileName = players.Count > 0 ? players[0].PersonaName : "Unknown";
                 ProfileKey = id;
             }
 
