@@ -58,7 +58,7 @@ namespace NoMansSaveEditor.Steam
                 // searched only if it is listed.
                 var gamePath = matches.Count == 0
                     ? Path.Combine(steamDir, "steamapps", $"appmanifest_{appid}.acf")
-                    : matches.Cast<Match>().ToList().ConvertAll(m => m.Groups["path"].Value).ToArray().Select(path => Path.Combine(path, "steamapps", $"appmanifest_{appid}.acf")).FirstOrDefault(File.Exists);
+                    : matches.Cast<Match>().Select(m => Path.Combine(m.Groups["path"].Value, "steamapps", $"appmanifest_{appid}.acf")).FirstOrDefault(File.Exists);
 
                 if (!File.Exists(gamePath))
                 {

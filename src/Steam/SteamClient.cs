@@ -34,8 +34,7 @@ namespace NoMansSaveEditor.Steam
             var response = _client.Execute(request);
             // The body is deserialized directly. If it has no "response" object, Object stays
             // null.
-            var json = JsonConvert.DeserializeObject<RootSteamResponse<T>>(response.Content);
-            return json;
+            return JsonConvert.DeserializeObject<RootSteamResponse<T>>(response.Content);
         }
     }
 }
