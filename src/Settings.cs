@@ -2,7 +2,6 @@ using IniParser.Model;
 using NoMansSaveEditor.Core;
 using System;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 using NoMansSaveEditor.Steam;
 
